@@ -5,7 +5,6 @@ using AutoMate.Plugins.BrareRa.Activities.Skybot;
 using AutoMate.Plugins.BrareRa.Binders.Skybot;
 using AutoMate.Plugins.BrareRa.Constructs;
 using AutoMate.Plugins.BrareRa.SkybotClient;
-using AutoMate.Plugins.Resources;
 using AutoMate.Plugins.Runtime;
 using AutoMate.Plugins.Types;
 using AutoMate.Resources.Plugins.BrareRa;

@@ -1,0 +1,16 @@
+namespace AutoMate.Plugins.BrareRa.Binders.Skybot
+{
+    using AutoMate.Plugins.BrareRa.Binders;
+
+    /// <summary>
+    /// The settings of the step that disables an event monitor.
+    /// </summary>
+    public class DisableEventMonitorSkybotBinder : SessionBinder
+    {
+        /// <summary>The event monitor's name, as entered.</summary>
+        public string EventMonitorName { get; set; }
+
+        /// <summary>The event monitor's name, resolved.</summary>
+        public string REventMonitorName { get; set; }
+    }
+}

@@ -1,0 +1,16 @@
+namespace AutoMate.Plugins.BrareRa.Binders.Skybot
+{
+    using AutoMate.Plugins.BrareRa.Binders;
+
+    /// <summary>
+    /// The settings of the step that holds an agent's queue.
+    /// </summary>
+    public class HoldSkybotAgentQueueBinder : SessionBinder
+    {
+        /// <summary>The agent's name, as entered.</summary>
+        public string AgentName { get; set; }
+
+        /// <summary>The agent's name, resolved.</summary>
+        public string RAgentName { get; set; }
+    }
+}

@@ -1,0 +1,16 @@
+namespace AutoMate.Plugins.BrareRa.Binders.Skybot
+{
+    using AutoMate.Plugins.BrareRa.Binders;
+
+    /// <summary>
+    /// The settings of the step that releases a job suite.
+    /// </summary>
+    public class ReleaseSkybotJobSuiteBinder : SessionBinder
+    {
+        /// <summary>The job suite's name, as entered.</summary>
+        public string JobSuiteName { get; set; }
+
+        /// <summary>The job suite's name, resolved.</summary>
+        public string RJobSuiteName { get; set; }
+    }
+}
