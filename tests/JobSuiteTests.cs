@@ -18,17 +18,18 @@ namespace BrareRa.Tests
         }
 
         [Theory]
-        [InlineData("Name", "MonthEndClose")]
-        [InlineData("job_suite_name", "MonthEndClose")]
+        [InlineData("Name", "DailyMaintenance")]
+        [InlineData("job_suite_name", "DailyMaintenance")]
         public void ListRunningSkybotJobSuiteListsTheRunningInstances(string filter, string value)
         {
-            Run<RunSkybotJobSuiteActivity>(Connect(new RunSkybotJobSuiteBinder { JobSuiteName = "MonthEndClose", InstanceIDVariable = "id" }));
-            Run<RunSkybotJobSuiteActivity>(Connect(new RunSkybotJobSuiteBinder { JobSuiteName = "DailyMaintenance" }));
+            Run<RunSkybotJobSuiteActivity>(Connect(new RunSkybotJobSuiteBinder { JobSuiteName = "DailyMaintenance", Wait = true }));
+            Run<RunSkybotJobSuiteActivity>(Connect(new RunSkybotJobSuiteBinder { JobSuiteName = "DailyMaintenance", InstanceIDVariable = "id" }));
+            Run<RunSkybotJobSuiteActivity>(Connect(new RunSkybotJobSuiteBinder { JobSuiteName = "MonthEndClose" }));
             var binder = Connect(new ListRunningSkybotJobSuiteBinder { Dataset = "running" });
             binder.ParamBinder.Add(new ParametersBinder { VariableNames = filter, VariableValues = value });
             Run<ListRunningSkybotJobSuiteActivity>(binder);
             Assert.Equal(new[] { "JobSuiteName", "InstanceID", "StartTime" }, State.Datasets["running"].Columns);
-            Assert.StartsWith("MonthEndClose|" + State.Variables["id"] + "|20", Assert.Single(Rows("running")));
+            Assert.StartsWith("DailyMaintenance|" + State.Variables["id"] + "|20", Assert.Single(Rows("running")));
         }
 
         [Fact]

@@ -23,17 +23,18 @@ namespace BrareRa.Tests
         }
 
         [Theory]
-        [InlineData("Name", "BackupDatabase")]
-        [InlineData("job_name", "BackupDatabase")]
+        [InlineData("Name", "CleanTempFiles")]
+        [InlineData("job_name", "CleanTempFiles")]
         public void ListRunningSkybotJobListsTheRunningInstances(string filter, string value)
         {
-            Run<RunSkybotJobActivity>(Connect(new RunSkybotJobBinder { JobName = "BackupDatabase", InstanceIDsDataset = "ids" }));
-            Run<RunSkybotJobActivity>(Connect(new RunSkybotJobBinder { JobName = "CleanTempFiles" }));
+            Run<RunSkybotJobActivity>(Connect(new RunSkybotJobBinder { JobName = "CleanTempFiles", Wait = true }));
+            Run<RunSkybotJobActivity>(Connect(new RunSkybotJobBinder { JobName = "CleanTempFiles", InstanceIDsDataset = "ids" }));
+            Run<RunSkybotJobActivity>(Connect(new RunSkybotJobBinder { JobName = "BackupDatabase" }));
             var binder = Connect(new ListRunningSkybotJobBinder { Dataset = "running" });
             binder.ParamBinder.Add(new ParametersBinder { VariableNames = filter, VariableValues = value });
             Run<ListRunningSkybotJobActivity>(binder);
             Assert.Equal(new[] { "JobName", "InstanceID", "StartTime" }, State.Datasets["running"].Columns);
-            Assert.StartsWith("BackupDatabase|" + Rows("ids")[0] + "|20", Assert.Single(Rows("running")));
+            Assert.StartsWith("CleanTempFiles|" + Rows("ids")[0] + "|20", Assert.Single(Rows("running")));
         }
 
         [Fact]
