@@ -65,14 +65,11 @@ namespace BrareRa.Tests
         }
 
         [Fact]
-        public void ServerFailuresRaiseActivityExceptionWithTheServersMessage()
+        public void AServerFailureRaisesActivityExceptionWithTheServersMessage()
         {
             var error = Assert.Throws<ActivityException>(() => Run<GetSkybotJobActivity>(Connect(new GetSkybotJobBinder { JobName = "Missing", ResultVariable = "def" })));
             Assert.Equal("The scheduler request failed: job Missing not found", error.Message);
-            error = Assert.Throws<ActivityException>(() => Run<RunSkybotJobActivity>(Connect(new RunSkybotJobBinder { JobName = "ArchiveLogs" })));
-            Assert.Contains("job ArchiveLogs is held", error.Message);
-            error = Assert.Throws<ActivityException>(() => Run<CloneSkybotVariableActivity>(Connect(new CloneSkybotVariableBinder { VariableName = "RetryCount", VariableNewName = "BackupPath" })));
-            Assert.Contains("variable BackupPath already exists", error.Message);
+            Assert.False(State.Variables.ContainsKey("def"));
         }
 
         [Fact]

@@ -3,7 +3,6 @@
 namespace AutoMate.Plugins.Runtime
 {
     using System;
-    using System.Reflection;
     using System.Text.RegularExpressions;
     using AutoMate.Plugins.Types;
 
