@@ -115,10 +115,6 @@ namespace SkybotServer
             {
                 byte[] bytes = Encoding.UTF8.GetBytes(json);
                 context.Response.StatusCode = status;
-                if (status == 401)
-                {
-                    context.Response.AddHeader("WWW-Authenticate", "Basic");
-                }
                 context.Response.ContentType = "application/json; charset=utf-8";
                 context.Response.ContentLength64 = bytes.Length;
                 context.Response.OutputStream.Write(bytes, 0, bytes.Length);
