@@ -29,9 +29,8 @@ namespace AutoMate.Plugins.BrareRa.Runtime.Activities.Skybot
 
                 ThreadExecution.Execute(delegate
                 {
-                    // binder.Value is passed as is, while the list steps expand their filter
-                    // strings.
-                    theResult = new SkybotClient().UpdateVariable(binder.RVariableName, binder.Value, skybotSession);
+                    // binder.Value is expanded here, as the list steps expand their filter strings.
+                    theResult = new SkybotClient().UpdateVariable(binder.RVariableName, ExpandAutoMateString(binder.Value), skybotSession);
                 }, this);
             }
             catch (AmAbortException)

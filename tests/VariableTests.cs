@@ -25,8 +25,9 @@ namespace BrareRa.Tests
         [Fact]
         public void UpdateSkybotVariableSetsTheValue()
         {
-            Run<UpdateSkybotVariableActivity>(Connect(new UpdateSkybotVariableBinder { VariableName = "Environment", Value = "Staging" }));
-            Assert.Contains("\"value\":\"Staging\"", Fetch("variables/Environment"));
+            State.Variables["stage"] = "Staging";
+            Run<UpdateSkybotVariableActivity>(Connect(new UpdateSkybotVariableBinder { VariableName = "Environment", Value = "%stage% 2" }));
+            Assert.Contains("\"value\":\"Staging 2\"", Fetch("variables/Environment"));
         }
 
         [Fact]
