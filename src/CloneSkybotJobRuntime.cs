@@ -16,10 +16,10 @@ namespace AutoMate.Plugins.BrareRa.Runtime.Activities.Skybot
         {
             CloneSkybotJobBinder binder = (CloneSkybotJobBinder)args.Binder;
             AutoMate.Plugins.BrareRa.Actions.SkybotResultConstruct theResult = new AutoMate.Plugins.BrareRa.Actions.SkybotResultConstruct();
-            // A SkybotJob connection builds its session from the binder's own fields; any other
+            // A New connection builds its session from the binder's own fields; any other
             // connection looks up a named session, and the "as" cast gives null when that session
             // is not a SkybotSessionConstruct.
-            AutoMate.Plugins.BrareRa.Actions.SkybotSessionConstruct skybotSession = (binder.HostTypeConnection == HostTypeConnection.SkybotJob) ? GetSkybotSession(binder) : (GetSession(args.SessionName) as AutoMate.Plugins.BrareRa.Actions.SkybotSessionConstruct);
+            AutoMate.Plugins.BrareRa.Actions.SkybotSessionConstruct skybotSession = (binder.HostTypeConnection == HostTypeConnection.New) ? GetSkybotSession(binder) : (GetSession(args.SessionName) as AutoMate.Plugins.BrareRa.Actions.SkybotSessionConstruct);
            
             Log(R.CloneSkybotJobActivity, new object[] { binder.RJobName });
             Progress = 60;

@@ -18,9 +18,9 @@ namespace AutoMate.Plugins.BrareRa.Runtime.Activities.Skybot
         {
             CloneSkybotJobSuiteBinder binder = (CloneSkybotJobSuiteBinder)args.Binder;
             SkybotResultConstruct theResult = new SkybotResultConstruct();
-            // The session comes from the binder for a SkybotJob connection, otherwise from the
+            // The session comes from the binder for a New connection, otherwise from the
             // named session; a session of another type becomes null.
-            SkybotSessionConstruct skybotSession = (binder.HostTypeConnection == HostTypeConnection.SkybotJob) ? GetSkybotSession(binder) : (GetSession(args.SessionName) as SkybotSessionConstruct);
+            SkybotSessionConstruct skybotSession = (binder.HostTypeConnection == HostTypeConnection.New) ? GetSkybotSession(binder) : (GetSession(args.SessionName) as SkybotSessionConstruct);
 
             Log(R.CloneSkybotJobSuiteActivity, new object[] { binder.RJobSuiteName });
             Progress = 60;

@@ -18,9 +18,9 @@ namespace AutoMate.Plugins.BrareRa.Runtime.Activities.Skybot
         {
             CloneSkybotNotificationListBinder binder = (CloneSkybotNotificationListBinder)args.Binder;
             SkybotResultConstruct theResult = new SkybotResultConstruct();
-            // A SkybotJob connection uses the binder's settings; otherwise the named session is
+            // A New connection uses the binder's settings; otherwise the named session is
             // used, and a session that is not a SkybotSessionConstruct yields null.
-            SkybotSessionConstruct skybotSession = (binder.HostTypeConnection == HostTypeConnection.SkybotJob) ? GetSkybotSession(binder) : (GetSession(args.SessionName) as SkybotSessionConstruct);
+            SkybotSessionConstruct skybotSession = (binder.HostTypeConnection == HostTypeConnection.New) ? GetSkybotSession(binder) : (GetSession(args.SessionName) as SkybotSessionConstruct);
 
             Log(R.CloneSkybotNotificationListNameActivity, new object[] { binder.RNotificationListName });
             Progress = 60;

@@ -20,7 +20,7 @@ namespace AutoMate.Plugins.BrareRa.Runtime.Activities.Skybot
             SkybotResultConstruct theResult = new SkybotResultConstruct();
             // Session source depends on the connection type; the named-session path gives null if
             // the stored session is of another type.
-            SkybotSessionConstruct skybotSession = (binder.HostTypeConnection == HostTypeConnection.SkybotJob) ? GetSkybotSession(binder) : (GetSession(args.SessionName) as SkybotSessionConstruct);
+            SkybotSessionConstruct skybotSession = (binder.HostTypeConnection == HostTypeConnection.New) ? GetSkybotSession(binder) : (GetSession(args.SessionName) as SkybotSessionConstruct);
 
             Log(R.CloneSkybotVariableActivity, new object[] { binder.RVariableName });
             Progress = 60;

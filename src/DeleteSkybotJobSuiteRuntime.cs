@@ -14,9 +14,9 @@ namespace AutoMate.Plugins.BrareRa.Runtime.Activities.Skybot
         {
             var binder = (DeleteSkybotJobSuiteBinder)args.Binder;
             var theResult = new SkybotResultConstruct();
-            // ThisSession builds the session from this binder; otherwise the named session is
+            // A New connection builds the session from this binder; otherwise the named session is
             // used, becoming null through "as" if it is of another kind.
-            var skybotSession = binder.HostTypeConnection == HostTypeConnection.ThisSession ? GetSkybotSession(binder) : GetSession(args.SessionName) as SkybotSessionConstruct;
+            var skybotSession = binder.HostTypeConnection == HostTypeConnection.New ? GetSkybotSession(binder) : GetSession(args.SessionName) as SkybotSessionConstruct;
             Log(R.DeleteSkybotJobSuiteActivity, binder.RJobSuiteName);
             Progress = 60;
             // Runs under ThreadExecution so an abort can interrupt the delete, and the abort is

@@ -14,10 +14,10 @@ namespace AutoMate.Plugins.BrareRa.Runtime.Activities.Skybot
         {
             var binder = (DeleteSkybotNotificationListBinder)args.Binder;
             var theResult = new SkybotResultConstruct();
-            // ThisSession builds the session from this step's settings; otherwise the named
+            // A New connection builds the session from this step's settings; otherwise the named
             // session is fetched, and a session of another kind becomes null through the "as"
             // cast.
-            var skybotSession = binder.HostTypeConnection == HostTypeConnection.ThisSession ? GetSkybotSession(binder) : GetSession(args.SessionName) as SkybotSessionConstruct;
+            var skybotSession = binder.HostTypeConnection == HostTypeConnection.New ? GetSkybotSession(binder) : GetSession(args.SessionName) as SkybotSessionConstruct;
             Log(R.DeleteSkybotNotificationListNameActivity, binder.RNotificationListName);
             Progress = 60;
             // The delete runs under ThreadExecution so an abort can stop it; only the abort

@@ -14,10 +14,10 @@ namespace AutoMate.Plugins.BrareRa.Runtime.Activities.Skybot
         {
             var binder = (DeleteSkybotVariableBinder)args.Binder;
             var theResult = new SkybotResultConstruct();
-            // ThisSession builds a session from the binder's own settings; any other choice looks
+            // A New connection builds a session from the binder's own settings; any other choice looks
             // up a named session, and the "as" cast leaves null when that session is not a Skybot
             // session.
-            var skybotSession = binder.HostTypeConnection == HostTypeConnection.ThisSession ? GetSkybotSession(binder) : GetSession(args.SessionName) as SkybotSessionConstruct;
+            var skybotSession = binder.HostTypeConnection == HostTypeConnection.New ? GetSkybotSession(binder) : GetSession(args.SessionName) as SkybotSessionConstruct;
             Log(R.DeleteSkybotVariableActivity, binder.RVariableName);
             Progress = 60;
             // The client call runs through ThreadExecution so an abort can interrupt it; the

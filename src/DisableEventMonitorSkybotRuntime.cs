@@ -14,9 +14,9 @@ namespace AutoMate.Plugins.BrareRa.Runtime.Activities.Skybot
         {
             var binder = (DisableEventMonitorSkybotBinder)args.Binder;
             var theResult = new SkybotResultConstruct();
-            // ThisSession uses a session built from this binder; otherwise the named session is
+            // A New connection uses a session built from this binder; otherwise the named session is
             // used, or null if it is not a Skybot session.
-            var skybotSession = binder.HostTypeConnection == HostTypeConnection.ThisSession ? GetSkybotSession(binder) : GetSession(args.SessionName) as SkybotSessionConstruct;
+            var skybotSession = binder.HostTypeConnection == HostTypeConnection.New ? GetSkybotSession(binder) : GetSession(args.SessionName) as SkybotSessionConstruct;
             Log(R.DisableEventMonitorSkybotActivity, binder.REventMonitorName);
             Progress = 60;
             // Runs under ThreadExecution so an abort can interrupt the call, and the abort is

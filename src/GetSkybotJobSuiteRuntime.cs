@@ -14,7 +14,7 @@ namespace AutoMate.Plugins.BrareRa.Runtime.Activities.Skybot
         {
             var binder = (GetSkybotJobSuiteBinder)args.Binder;
             var theResult = new SkybotResultConstruct();
-            var skybotSession = binder.HostTypeConnection == HostTypeConnection.ThisSession ? GetSkybotSession(binder) : GetSession(args.SessionName) as SkybotSessionConstruct;
+            var skybotSession = binder.HostTypeConnection == HostTypeConnection.New ? GetSkybotSession(binder) : GetSession(args.SessionName) as SkybotSessionConstruct;
             Log(R.GetSkybotJobSuiteActivity, binder.RJobSuiteName);
             Progress = 60;
             // The definition request runs under ThreadExecution so an abort can stop it; the abort

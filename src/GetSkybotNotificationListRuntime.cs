@@ -18,9 +18,9 @@ namespace AutoMate.Plugins.BrareRa.Runtime.Activities.Skybot
         {
             GetSkybotNotificationListBinder binder = (GetSkybotNotificationListBinder)args.Binder;
             SkybotResultConstruct theResult = new SkybotResultConstruct();
-            // The binder supplies the session for a SkybotJob connection; otherwise the named
+            // The binder supplies the session for a New connection; otherwise the named
             // session is used, and a wrong type becomes null.
-            SkybotSessionConstruct skybotSession = (binder.HostTypeConnection == HostTypeConnection.SkybotJob) ? GetSkybotSession(binder) : (GetSession(args.SessionName) as SkybotSessionConstruct);
+            SkybotSessionConstruct skybotSession = (binder.HostTypeConnection == HostTypeConnection.New) ? GetSkybotSession(binder) : (GetSession(args.SessionName) as SkybotSessionConstruct);
 
             Log(R.GetSkybotNotificationListNameActivity, new object[] { binder.RNotificationListName });
             Progress = 60;

@@ -18,9 +18,9 @@ namespace AutoMate.Plugins.BrareRa.Runtime.Activities.Skybot
         {
             GetSkybotVariableBinder binder = (GetSkybotVariableBinder)args.Binder;
             SkybotResultConstruct theResult = new SkybotResultConstruct();
-            // A SkybotJob connection takes the session from the binder; otherwise the named
+            // A New connection takes the session from the binder; otherwise the named
             // session, which is null if of another type.
-            SkybotSessionConstruct skybotSession = (binder.HostTypeConnection == HostTypeConnection.SkybotJob) ? GetSkybotSession(binder) : (GetSession(args.SessionName) as SkybotSessionConstruct);
+            SkybotSessionConstruct skybotSession = (binder.HostTypeConnection == HostTypeConnection.New) ? GetSkybotSession(binder) : (GetSession(args.SessionName) as SkybotSessionConstruct);
 
             Log(R.GetSkybotVariableActivity, new object[] { binder.RVariableName });
             Progress = 60;

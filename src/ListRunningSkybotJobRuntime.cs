@@ -20,7 +20,7 @@ namespace AutoMate.Plugins.BrareRa.Runtime.Activities.Skybot
         {
             ListRunningSkybotJobBinder binder = (ListRunningSkybotJobBinder)args.Binder;
             SkybotResultConstruct theResult = new SkybotResultConstruct();
-            SkybotSessionConstruct skybotSession = (binder.HostTypeConnection == HostTypeConnection.SkybotJob) ? GetSkybotSession(binder) : (GetSession(args.SessionName) as SkybotSessionConstruct);
+            SkybotSessionConstruct skybotSession = (binder.HostTypeConnection == HostTypeConnection.New) ? GetSkybotSession(binder) : (GetSession(args.SessionName) as SkybotSessionConstruct);
             Dictionary<string, string> theFilter = new Dictionary<string, string>();
             // Each filter row becomes one entry; a repeated name makes Dictionary.Add throw before
             // any server call is made.

@@ -20,7 +20,7 @@ namespace AutoMate.Plugins.BrareRa.Runtime.Activities.Skybot
         {
             ListRunningSkybotJobSuiteBinder binder = (ListRunningSkybotJobSuiteBinder)args.Binder;
             SkybotResultConstruct theResult = new SkybotResultConstruct();
-            SkybotSessionConstruct skybotSession = (binder.HostTypeConnection == HostTypeConnection.SkybotJob) ? GetSkybotSession(binder) : (GetSession(args.SessionName) as SkybotSessionConstruct);
+            SkybotSessionConstruct skybotSession = (binder.HostTypeConnection == HostTypeConnection.New) ? GetSkybotSession(binder) : (GetSession(args.SessionName) as SkybotSessionConstruct);
             Dictionary<string, string> theFilter = new Dictionary<string, string>();
             // Each filter row becomes one dictionary entry, so a duplicate name throws from Add
             // before the request is sent.

@@ -16,7 +16,7 @@ namespace AutoMate.Plugins.BrareRa.Runtime.Activities.Skybot
         {
             var binder = (ListSkybotAgentBinder)args.Binder;
             var theResult = new SkybotResultConstruct();
-            var skybotSession = binder.HostTypeConnection == HostTypeConnection.ThisSession ? GetSkybotSession(binder) : GetSession(args.SessionName) as SkybotSessionConstruct;
+            var skybotSession = binder.HostTypeConnection == HostTypeConnection.New ? GetSkybotSession(binder) : GetSession(args.SessionName) as SkybotSessionConstruct;
             Dictionary<string, string> theFilter = new Dictionary<string, string>();
             foreach (var Parameters in binder.ParamBinder)
             {

@@ -16,7 +16,7 @@ namespace AutoMate.Plugins.BrareRa.Runtime.Activities.Skybot
         {
             var binder = (ListSkybotNotificationListBinder)args.Binder;
             var theResult = new SkybotResultConstruct();
-            var skybotSession = binder.HostTypeConnection == HostTypeConnection.ThisSession ? GetSkybotSession(binder) : GetSession(args.SessionName) as SkybotSessionConstruct;
+            var skybotSession = binder.HostTypeConnection == HostTypeConnection.New ? GetSkybotSession(binder) : GetSession(args.SessionName) as SkybotSessionConstruct;
             Dictionary<string, string> theFilter = new Dictionary<string, string>();
             // Each parameter row becomes one filter entry with its name and value expanded; a
             // repeated name makes Dictionary.Add throw before any request is sent.

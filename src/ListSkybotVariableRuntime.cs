@@ -20,9 +20,9 @@ namespace AutoMate.Plugins.BrareRa.Runtime.Activities.Skybot
         {
             ListSkybotVariableBinder binder = (ListSkybotVariableBinder)args.Binder;
             SkybotResultConstruct theResult = new SkybotResultConstruct();
-            // A SkybotJob connection uses the binder's session fields; otherwise the named
+            // A New connection uses the binder's session fields; otherwise the named
             // session, null if it is of another type.
-            SkybotSessionConstruct skybotSession = (binder.HostTypeConnection == HostTypeConnection.SkybotJob) ? GetSkybotSession(binder) : (GetSession(args.SessionName) as SkybotSessionConstruct);
+            SkybotSessionConstruct skybotSession = (binder.HostTypeConnection == HostTypeConnection.New) ? GetSkybotSession(binder) : (GetSession(args.SessionName) as SkybotSessionConstruct);
             Dictionary<string, string> theFilter = new Dictionary<string, string>();
             // Filter names pass through without mapping, unlike the running-job lists; a duplicate
             // name throws from Add.

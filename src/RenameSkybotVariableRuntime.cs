@@ -18,9 +18,9 @@ namespace AutoMate.Plugins.BrareRa.Runtime.Activities.Skybot
         {
             RenameSkybotVariableBinder binder = (RenameSkybotVariableBinder)args.Binder;
             SkybotResultConstruct theResult = new SkybotResultConstruct();
-            // Session comes from the binder for a SkybotJob connection, else from the named
+            // Session comes from the binder for a New connection, else from the named
             // session, which is null if of another type.
-            SkybotSessionConstruct skybotSession = (binder.HostTypeConnection == HostTypeConnection.SkybotJob) ? GetSkybotSession(binder) : (GetSession(args.SessionName) as SkybotSessionConstruct);
+            SkybotSessionConstruct skybotSession = (binder.HostTypeConnection == HostTypeConnection.New) ? GetSkybotSession(binder) : (GetSession(args.SessionName) as SkybotSessionConstruct);
 
             Log(R.RenameSkybotVariableActivity, new object[] { binder.RVariableName });
             Progress = 60;

@@ -22,7 +22,7 @@ namespace AutoMate.Plugins.BrareRa.Runtime.Activities.Skybot
         /// <summary>
         /// Lists the job suites matching the filter pairs from the binder and writes one name per
         /// row into the table named by RDataset. The session comes from the binder's own connection
-        /// settings when HostTypeConnection is Activity, and otherwise from the named shared
+        /// settings when HostTypeConnection is New, and otherwise from the named shared
         /// session.
         /// </summary>
         protected override void ExecuteStep(ExecuteArgs args)
@@ -34,7 +34,7 @@ namespace AutoMate.Plugins.BrareRa.Runtime.Activities.Skybot
             var theResult = new SkybotResultConstruct();
 
             // Create the new Skybot Session with the information provided at the Session Binder
-            var skybotSession = theBinder.HostTypeConnection == HostTypeConnection.Activity ? GetSkybotSession(theBinder) : GetSession(args.SessionName) as SkybotSessionConstruct;
+            var skybotSession = theBinder.HostTypeConnection == HostTypeConnection.New ? GetSkybotSession(theBinder) : GetSession(args.SessionName) as SkybotSessionConstruct;
 
             // Create Dictionary for the Variables and the corresponding Filter
             var theFilter = new Dictionary<string, string>();
@@ -121,7 +121,7 @@ namespace AutoMate.Plugins.BrareRa.Runtime.Activities.Skybot
             var theResult = new SkybotResultConstruct();
 
             // Create the new Skybot Session with the information provided at the Session Binder
-            var skybotSession = theBinder.HostTypeConnection == HostTypeConnection.Activity ? GetSkybotSession(theBinder) : GetSession(args.SessionName) as SkybotSessionConstruct;
+            var skybotSession = theBinder.HostTypeConnection == HostTypeConnection.New ? GetSkybotSession(theBinder) : GetSession(args.SessionName) as SkybotSessionConstruct;
 
             //Log the output
             Log(R.ReleaseSkybotJobSuiteActivity, theBinder.RJobSuiteName);
@@ -169,7 +169,7 @@ namespace AutoMate.Plugins.BrareRa.Runtime.Activities.Skybot
             var theResult = new SkybotResultConstruct();
 
             // Create the new Skybot Session with the information provided at the Session Binder
-            var skybotSession = theBinder.HostTypeConnection == HostTypeConnection.Activity ? GetSkybotSession(theBinder) : GetSession(args.SessionName) as SkybotSessionConstruct;
+            var skybotSession = theBinder.HostTypeConnection == HostTypeConnection.New ? GetSkybotSession(theBinder) : GetSession(args.SessionName) as SkybotSessionConstruct;
 
             //Log the output
             Log(R.RunSkybotJobSuiteActivity, theBinder.RJobSuiteName);
@@ -231,7 +231,7 @@ namespace AutoMate.Plugins.BrareRa.Runtime.Activities.Skybot
             var theResult = new SkybotResultConstruct();
             
             // Create the new Skybot Session with the information provided at the Session Binder
-            var skybotSession = theBinder.HostTypeConnection == HostTypeConnection.Activity ? GetSkybotSession(theBinder) : GetSession(args.SessionName) as SkybotSessionConstruct;
+            var skybotSession = theBinder.HostTypeConnection == HostTypeConnection.New ? GetSkybotSession(theBinder) : GetSession(args.SessionName) as SkybotSessionConstruct;
             
             // Create Dictionary for the Variables and the corresponding Filter
             var theFilter = new Dictionary<string, string>();
@@ -312,7 +312,7 @@ namespace AutoMate.Plugins.BrareRa.Runtime.Activities.Skybot
             var theResult = new SkybotResultConstruct();
 
             // Create the new Skybot Session with the information provided at the Session Binder
-            var skybotSession = theBinder.HostTypeConnection == HostTypeConnection.Activity ? GetSkybotSession(theBinder) : GetSession(args.SessionName) as SkybotSessionConstruct;
+            var skybotSession = theBinder.HostTypeConnection == HostTypeConnection.New ? GetSkybotSession(theBinder) : GetSession(args.SessionName) as SkybotSessionConstruct;
 
             //Log the output
             Log(R.ReleaseSkybotJobActivity, theBinder.RJobName);
@@ -360,7 +360,7 @@ namespace AutoMate.Plugins.BrareRa.Runtime.Activities.Skybot
             var theResult = new SkybotResultConstruct();
 
             // Create the new Skybot Session with the information provided at the Session Binder
-            var skybotSession = theBinder.HostTypeConnection == HostTypeConnection.Activity ? GetSkybotSession(theBinder) : GetSession(args.SessionName) as SkybotSessionConstruct;
+            var skybotSession = theBinder.HostTypeConnection == HostTypeConnection.New ? GetSkybotSession(theBinder) : GetSession(args.SessionName) as SkybotSessionConstruct;
 
             //Log the output
             Log(R.HoldSkybotJobActivity, theBinder.RJobName);
@@ -408,7 +408,7 @@ namespace AutoMate.Plugins.BrareRa.Runtime.Activities.Skybot
             var theResult = new SkybotResultConstruct();
 
             // Create the new Skybot Session with the information provided at the Session Binder
-            var skybotSession = theBinder.HostTypeConnection == HostTypeConnection.Activity ? GetSkybotSession(theBinder) : GetSession(args.SessionName) as SkybotSessionConstruct;
+            var skybotSession = theBinder.HostTypeConnection == HostTypeConnection.New ? GetSkybotSession(theBinder) : GetSession(args.SessionName) as SkybotSessionConstruct;
 
             //Log the output
             Log(R.DeleteSkybotJobActivity, theBinder.RJobName);
@@ -458,7 +458,7 @@ namespace AutoMate.Plugins.BrareRa.Runtime.Activities.Skybot
 
 
             // Create the new Skybot Session with the information provided at the Session Binder
-            var skybotSession = theBinder.HostTypeConnection == HostTypeConnection.Activity ? GetSkybotSession(theBinder) : GetSession(args.SessionName) as SkybotSessionConstruct;
+            var skybotSession = theBinder.HostTypeConnection == HostTypeConnection.New ? GetSkybotSession(theBinder) : GetSession(args.SessionName) as SkybotSessionConstruct;
 
             //Log the output
             Log(R.RunSkybotWaitActivity, theBinder.InstanceID);
@@ -512,7 +512,7 @@ namespace AutoMate.Plugins.BrareRa.Runtime.Activities.Skybot
             var theResult = new SkybotResultConstruct();
 
             // Create the new Skybot Session with the information provided at the Session Binder
-            var skybotSession = theBinder.HostTypeConnection == HostTypeConnection.Activity ? GetSkybotSession(theBinder) : GetSession(args.SessionName) as SkybotSessionConstruct;
+            var skybotSession = theBinder.HostTypeConnection == HostTypeConnection.New ? GetSkybotSession(theBinder) : GetSession(args.SessionName) as SkybotSessionConstruct;
 
             //Log the output
             Log(R.GetSkybotJobActivity, theBinder.RJobName);
@@ -569,7 +569,7 @@ namespace AutoMate.Plugins.BrareRa.Runtime.Activities.Skybot
             var theResult = new SkybotResultConstruct();
 
             // Create the new Skybot Session with the information provided at the Session Binder
-            var skybotSession = theBinder.HostTypeConnection == HostTypeConnection.Activity ? GetSkybotSession(theBinder) : GetSession(args.SessionName) as SkybotSessionConstruct;
+            var skybotSession = theBinder.HostTypeConnection == HostTypeConnection.New ? GetSkybotSession(theBinder) : GetSession(args.SessionName) as SkybotSessionConstruct;
 
             //Log the output
             Log(R.RunSkybotJobActivity, theBinder.RJobName);

@@ -20,7 +20,7 @@ namespace AutoMate.Plugins.BrareRa.Runtime.Activities.Skybot
             SkybotResultConstruct theResult = new SkybotResultConstruct();
             // The session comes from the binder or the named session depending on the connection
             // type; a session of another type becomes null.
-            SkybotSessionConstruct skybotSession = (binder.HostTypeConnection == HostTypeConnection.SkybotJob) ? GetSkybotSession(binder) : (GetSession(args.SessionName) as SkybotSessionConstruct);
+            SkybotSessionConstruct skybotSession = (binder.HostTypeConnection == HostTypeConnection.New) ? GetSkybotSession(binder) : (GetSession(args.SessionName) as SkybotSessionConstruct);
 
             Log(R.UpdateSkybotVariableActivity, new object[] { binder.RVariableName });
             Progress = 60;

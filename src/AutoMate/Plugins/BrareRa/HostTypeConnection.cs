@@ -9,15 +9,6 @@ namespace AutoMate.Plugins.BrareRa
         Session = 0,
 
         /// <summary>A connection that the step makes itself from its own settings.</summary>
-        New,
-
-        /// <summary>The name some runtimes use for <see cref="New"/>.</summary>
-        Activity = New,
-
-        /// <summary>The name some runtimes use for <see cref="New"/>.</summary>
-        SkybotJob = New,
-
-        /// <summary>The name some runtimes use for <see cref="New"/>.</summary>
-        ThisSession = New
+        New
     }
 }
