@@ -35,7 +35,7 @@ namespace AutoMate.Plugins.BrareRa.Runtime.Activities.Skybot
             }
             // Convert.ToString turns a null value into an empty string, so the variable is set
             // even when no definition text comes back.
-            UpdateVariable(binder.RResultVariable, Convert.ToString((object)theResult.Value));
+            UpdateVariable(binder.RResultVariable, Convert.ToString(theResult.Value));
             Progress = 90;
         }
     }
