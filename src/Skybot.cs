@@ -9,6 +9,7 @@ using AutoMate.Plugins.Runtime;
 using AutoMate.Plugins.Types;
 using AutoMate.Resources.Plugins.BrareRa;
 using System.Linq;
+using System.Threading;
 
 
 namespace AutoMate.Plugins.BrareRa.Runtime.Activities.Skybot
@@ -185,7 +186,7 @@ namespace AutoMate.Plugins.BrareRa.Runtime.Activities.Skybot
                     theResult = new SkybotClient.SkybotClient().RunJobSuite(
                                                                             theBinder.RJobSuiteName,
                                                                             theBinder.Wait,
-                                                                            -1,
+                                                                            Timeout.Infinite,
                                                                             skybotSession);
                 }, this);
             }
@@ -586,7 +587,7 @@ namespace AutoMate.Plugins.BrareRa.Runtime.Activities.Skybot
                     theResult = new SkybotClient.SkybotClient().RunJob(
                                                                        theBinder.RJobName,
                                                                        theBinder.Wait,
-                                                                       -1,
+                                                                       Timeout.Infinite,
                                                                        skybotSession);
                 }, this);
             }
@@ -657,13 +658,13 @@ namespace AutoMate.Plugins.BrareRa.Runtime.Activities.Skybot
                 };
                 var theProxy = new ProxyConstruct();
                 theProxy.Type = theBinder.ProxyType;
-                // A type of 0 selects the global setting. Only a WinHttp proxy list is copied, and
+                // Default selects the global setting. Only a WinHttp proxy list is copied, and
                 // it is copied as Custom so that later requests see an explicit server and port.
-                // Any other global type leaves Type at 0 with no server set.
-                if (theProxy.Type == 0) // Global proxy
+                // Any other global type leaves Type at Default with no server set.
+                if (theProxy.Type == ProxyType.Default) // Global proxy
                 {
                     //Automate Proxy (WinHttp List)
-                    if (DefaultSettings.Proxy.Type == global::AutoMate.Plugins.Runtime.Proxy.WinHttpProxyList)
+                    if (DefaultSettings.Proxy.Type == Proxy.WinHttpProxyList)
                     {
                         theProxy.Type = ProxyType.Custom;
                         theProxy.Server = DefaultSettings.Proxy.Hostname;

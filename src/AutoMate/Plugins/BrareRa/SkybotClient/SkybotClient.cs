@@ -246,7 +246,7 @@ namespace AutoMate.Plugins.BrareRa.SkybotClient
 
         private SkybotResultConstruct WaitFor(string history, string instanceId, string timeout, SkybotSessionConstruct session)
         {
-            var seconds = string.IsNullOrWhiteSpace(timeout) ? -1 : int.Parse(timeout);
+            var seconds = string.IsNullOrWhiteSpace(timeout) ? Timeout.Infinite : int.Parse(timeout);
             var clock = Stopwatch.StartNew();
             while (true)
             {
