@@ -147,34 +147,34 @@ namespace SkybotServer
 
         private (int, JsonNode) Route(string method, Uri url, string text)
         {
-            string[] segs = url.AbsolutePath.Trim('/').Split('/').Skip(1).Select(Uri.UnescapeDataString).ToArray();
-            string c = segs.Length > 0 ? segs[0] : "";
-            string action = method + " " + string.Join("/", segs.Skip(2));
-            bool runnable = c == "jobs" || c == "job_suites";
-            bool core = runnable || c == "variables" || c == "notification_lists" || c == "agents";
-            bool known = Kinds.TryGetValue(c, out string kind) && (segs.Length == 1 ? method == "GET" : action switch
+            string[] segments = url.AbsolutePath.Trim('/').Split('/').Skip(1).Select(Uri.UnescapeDataString).ToArray();
+            string collection = segments.Length > 0 ? segments[0] : "";
+            string action = method + " " + string.Join("/", segments.Skip(2));
+            bool runnable = collection == "jobs" || collection == "job_suites";
+            bool core = runnable || collection == "variables" || collection == "notification_lists" || collection == "agents";
+            bool known = Kinds.TryGetValue(collection, out string kind) && (segments.Length == 1 ? method == "GET" : action switch
             {
                 "GET " => true,
                 "DELETE " => core,
-                "PUT " => c == "variables",
-                "POST clone" => core && c != "agents",
-                "POST rename" => c == "variables",
+                "PUT " => collection == "variables",
+                "POST clone" => core && collection != "agents",
+                "POST rename" => collection == "variables",
                 "POST hold" or "POST release" or "POST run" => runnable,
-                "POST queue/hold" or "POST queue/release" => c == "agents",
-                "POST enable" or "POST disable" => c == "event_monitors",
+                "POST queue/hold" or "POST queue/release" => collection == "agents",
+                "POST enable" or "POST disable" => collection == "event_monitors",
                 _ => false,
             });
             if (!known)
             {
                 throw new ApiException(404, $"no route for {method} {url.AbsolutePath}");
             }
-            JsonArray items = state[c].AsArray();
+            JsonArray items = state[collection].AsArray();
             string key = kind == "instance" ? "instance_id" : "name";
             foreach (JsonObject item in items.OfType<JsonObject>().Where(ends.ContainsKey))
             {
                 item["status"] = DateTime.UtcNow < ends[item] ? "Running" : "Completed";
             }
-            if (segs.Length == 1)
+            if (segments.Length == 1)
             {
                 string[][] filter = url.Query.TrimStart('?').Split('&', StringSplitOptions.RemoveEmptyEntries)
                     .Select(p => p.Split('=', 2).Select(s => Uri.UnescapeDataString(s.Replace('+', ' '))).ToArray()).ToArray();
@@ -182,7 +182,7 @@ namespace SkybotServer
                     .Where(o => filter.All(f => o.TryGetPropertyValue(f[0], out JsonNode v) && Text(v) == (f.Length > 1 ? f[1] : "")))
                     .Select(o => o.DeepClone()).ToArray()));
             }
-            string name = segs[1];
+            string name = segments[1];
             JsonObject found = Find(items, key, name) ?? throw new ApiException(404, $"{kind} {name} not found");
             switch (action)
             {
@@ -210,7 +210,7 @@ namespace SkybotServer
                     string id = (++counter).ToString(CultureInfo.InvariantCulture);
                     double.TryParse(Text(found["duration"]), NumberStyles.Float, CultureInfo.InvariantCulture, out double duration);
                     DateTime start = DateTime.UtcNow;
-                    string prefix = c == "jobs" ? "job" : "job_suite";
+                    string prefix = collection == "jobs" ? "job" : "job_suite";
                     JsonObject instance = new JsonObject
                     {
                         ["instance_id"] = id, [prefix + "_name"] = name, ["start_time"] = start.ToString("o"), ["status"] = "Running",
@@ -219,14 +219,14 @@ namespace SkybotServer
                     state[prefix + "_history"].AsArray().Add(instance);
                     return (201, new JsonObject { ["instance_ids"] = new JsonArray(JsonValue.Create(id)) });
                 default:
-                    string verb = segs[segs.Length - 1];
-                    if (c == "event_monitors")
+                    string verb = segments[segments.Length - 1];
+                    if (collection == "event_monitors")
                     {
                         found["enabled"] = verb == "enable";
                     }
                     else
                     {
-                        found[c == "agents" ? "queue_status" : "status"] = verb == "hold" ? "held" : "released";
+                        found[collection == "agents" ? "queue_status" : "status"] = verb == "hold" ? "held" : "released";
                     }
                     return (200, found);
             }
